@@ -55,7 +55,13 @@ namespace CUFConsoleForWin8MBIMInInterop
             Debug.Listeners.Add(new TextWriterTraceListener(Console.Out));
             Debug.AutoFlush = true;
 
-            if (args.Length == 1)
+            string[] commands = { "version", "switch2download", "switch2debug", "allversion", "switch2rndis" };
+            if (args.Length == 1 && Array.IndexOf(commands, args[0]) < 0)
+            {
+                // Every unrecognised argument ends here; nothing is sent to the modem.
+                Console.WriteLine("Failed. The command [{0}] is not acceptable. The program could only input:version, allversion, switch2download, switch2debug or switch2rndis.",args[0]);
+            }
+            else if (args.Length == 1)
             {
                 MBApiImplementation instance = MBApiImplementation.GetInstance();
                 instance.InitializeManagers();
@@ -93,15 +99,10 @@ namespace CUFConsoleForWin8MBIMInInterop
                 {
                     instance.EnumerateMBIMCom(5);
                 }
-                else
-                {
-                    // Every unrecognised argument ends here; nothing is sent to the modem.
-                    Console.WriteLine("Failed. The command [{0}] is not acceptable. The program could only input:switch,version or allverion.",args[0]);
-                }
             }
             else
             {
-                Console.WriteLine("Failed. The input style should be: exePath operate[switch,version or allverion]");
+                Console.WriteLine("Failed. The input style should be: exePath operate[version, allversion, switch2download, switch2debug or switch2rndis]");
                 return;
             }
         }

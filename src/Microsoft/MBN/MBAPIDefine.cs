@@ -363,4 +363,126 @@ namespace Microsoft.MBN
         /// </summary>
         void Unadvise([In] UInt32 dwCookie);
     };
+
+    // Define MBN_PIN_STATE codes
+    //
+    // Whether a PIN must be entered or unblocked, or neither.
+    //
+    [TypeIdentifier("DCBBBAB6-0001-4BBB-AAEE-338E368AF6FA", "Microsoft.MBN.MBN_PIN_STATE")]
+    public enum MBN_PIN_STATE
+    {
+        MBN_PIN_STATE_NONE = 0,
+        MBN_PIN_STATE_ENTER = 1,
+        MBN_PIN_STATE_UNBLOCK = 2
+    }
+
+    // Define MBN_PIN_TYPE codes
+    //
+    // The kind of PIN, or none.
+    //
+    [TypeIdentifier("DCBBBAB6-0001-4BBB-AAEE-338E368AF6FA", "Microsoft.MBN.MBN_PIN_TYPE")]
+    public enum MBN_PIN_TYPE
+    {
+        MBN_PIN_TYPE_NONE = 0,
+        MBN_PIN_TYPE_CUSTOM = 1,
+        MBN_PIN_TYPE_PIN1 = 2,
+        MBN_PIN_TYPE_PIN2 = 3,
+        MBN_PIN_TYPE_DEVICE_SIM_PIN = 4,
+        MBN_PIN_TYPE_DEVICE_FIRST_SIM_PIN = 5,
+        MBN_PIN_TYPE_NETWORK_PIN = 6,
+        MBN_PIN_TYPE_NETWORK_SUBSET_PIN = 7,
+        MBN_PIN_TYPE_SVC_PROVIDER_PIN = 8,
+        MBN_PIN_TYPE_CORPORATE_PIN = 9,
+        MBN_PIN_TYPE_SUBSIDY_LOCK = 10
+    }
+
+    // IMbnConnection interface
+    //
+    // A connection of a wireless interface; used here only as a type.
+    //
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("DCBBBAB6-200D-4BBB-AAEE-338E368AF6FA"),
+        TypeIdentifier]
+    public interface IMbnConnection
+    {
+    }
+
+    // IMbnConnectionManager interface
+    //
+    // Enumerates connections; used here only as a type.
+    //
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("DCBBBAB6-201D-4BBB-AAEE-338E368AF6FA"),
+        TypeIdentifier]
+    public interface IMbnConnectionManager
+    {
+    }
+
+    // IMbnPin interface
+    //
+    // One PIN of a device; used here only as a type.
+    //
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("DCBBBAB6-2007-4BBB-AAEE-338E368AF6FA"),
+        TypeIdentifier]
+    public interface IMbnPin
+    {
+    }
+
+    // IMbnPinManager interface
+    //
+    // Manages the PINs of a device; used here only as a type.
+    //
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("DCBBBAB6-2005-4BBB-AAEE-338E368AF6FA"),
+        TypeIdentifier]
+    public interface IMbnPinManager
+    {
+    }
+
+    // IMbnDeviceServicesManager interface
+    //
+    // Hands out the device services context of an interface.
+    //
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("20A26258-6811-4478-AC1D-13324E45E41C"),
+        TypeIdentifier]
+    public interface IMbnDeviceServicesManager
+    {
+        //
+        // Gets the device services context of the interface with the given ID.
+        //
+        [return: MarshalAs(UnmanagedType.Interface)]
+        IMbnDeviceServicesContext GetDeviceServicesContext([In, MarshalAs(UnmanagedType.BStr)] string networkInterfaceID);
+    }
+
+    // IMbnDeviceServicesContext interface
+    //
+    // Lists and hands out the device services of one interface.
+    //
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("FC5AC347-1592-4068-80BB-6A57580150D8"),
+        TypeIdentifier]
+    public interface IMbnDeviceServicesContext
+    {
+        //
+        // Gets the device services that the device supports.
+        //
+        [return: MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_RECORD)]
+        MBN_DEVICE_SERVICE[] EnumerateDeviceServices();
+
+        //
+        // Gets the device service with the given ID.
+        //
+        [return: MarshalAs(UnmanagedType.Interface)]
+        IMbnDeviceService GetDeviceService([In, MarshalAs(UnmanagedType.BStr)] string deviceServiceID);
+    }
+
+    // IConnectionPointContainer interface
+    //
+    // Finds the connection point through which an object sends the events of one interface.
+    //
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("B196B284-BAB4-101A-B69C-00AA00341D07"),
+        TypeIdentifier]
+    public interface IConnectionPointContainer
+    {
+        //
+        // Gets the connection point for the events interface riid.
+        //
+        void FindConnectionPoint([In] ref Guid riid, [Out, MarshalAs(UnmanagedType.Interface)] out IConnectionPoint ppCP);
+    }
 }
