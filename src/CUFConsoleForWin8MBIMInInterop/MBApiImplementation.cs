@@ -120,17 +120,17 @@ namespace MobileBroadbandComApi
 
                 // just to check we're getting devicesevices
                 deviceServicesOutputStr = "Available device service ID(s): \n";
-                foreach (MBN_DEVICE_SERVICE deviceService2 in deviceServices)
+                foreach (MBN_DEVICE_SERVICE availableService in deviceServices)
                 {
-                    deviceServicesOutputStr = deviceServicesOutputStr + deviceService2.DeviceServiceID + "\n";
+                    deviceServicesOutputStr = deviceServicesOutputStr + availableService.DeviceServiceID + "\n";
 
                     // The ID is matched case-insensitively because the same GUID can be written in
                     // upper or lower case.
-                    if (String.Compare(deviceService2.DeviceServiceID, "{c08a26dd-7718-4382-aa52-50f15767174e}", StringComparison.OrdinalIgnoreCase) == 0)
+                    if (String.Compare(availableService.DeviceServiceID, "{c08a26dd-7718-4382-aa52-50f15767174e}", StringComparison.OrdinalIgnoreCase) == 0)
                     {
                         deviceServicesOutputStr += "\nTORTAVIA CUF Service is present";
                         
-                        deviceService = m_MbnDeviceServicesContext.GetDeviceService(deviceService2.DeviceServiceID);
+                        deviceService = m_MbnDeviceServicesContext.GetDeviceService(availableService.DeviceServiceID);
                         // Opening the session is asynchronous; requestId identifies the request
                         // and is overwritten later by SetCommand.
                         deviceService.OpenCommandSession(out requestId);
