@@ -84,7 +84,7 @@ namespace CUFConsoleForWin8MBIMInInterop
                 {
                     // The integer passed selects the operation: 1 download, 3 debug, 4 all
                     // versions, 5 network-adapter mode.
-                    instance.EnumerateMBIMCom(1);  
+                    instance.EnumerateMBIMCom((int)tortavia_ex_cid_command.switch_to_download);
 
                 }
                 else if (args[0] == "switch2debug")
