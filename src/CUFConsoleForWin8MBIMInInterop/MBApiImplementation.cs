@@ -161,7 +161,7 @@ namespace MobileBroadbandComApi
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 deviceServicesOutputStr = "";
             }
